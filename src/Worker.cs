@@ -58,7 +58,10 @@ namespace SetLogger
                     XmlReader xmlReader = System.Xml.XmlReader.Create(s.ToString());
                     XElement xe = XElement.Load(xmlReader);
 
-                    xe.XPathSelectElement("//log4net/root/level").Attribute("value").SetValue(args[1]);
+                    if (args[1] != "LEAVE")
+                    {
+                        xe.XPathSelectElement("//log4net/root/level").Attribute("value").SetValue(args[1]);
+                    }
                       
                     // The reader still holds the file open, so it must be closed before Save
                     // writes back to the same path.
@@ -88,7 +91,14 @@ namespace SetLogger
                         xmlReader.Close();
                         return;
                     }
-                    appenderNode.XPathSelectElement("Threshold").Attribute("value").SetValue(args[3]);
+                    if (args[3] != "LEAVE")
+                    {
+                        if (appenderNode.XPathSelectElement("Threshold") == null)
+                        {
+                            appenderNode.Add(new XElement("Threshold", new XAttribute("value", args[3])));
+                        }
+                        appenderNode.XPathSelectElement("Threshold").Attribute("value").SetValue(args[3]);
+                    }
 
                     
                     xmlReader.Close();
@@ -114,6 +124,10 @@ namespace SetLogger
                             xmlReader.Close();
                             return;
                         }
+                        if (appenderNode.XPathSelectElement("Threshold") == null)
+                        {
+                            appenderNode.Add(new XElement("Threshold", new XAttribute("value", args[3])));
+                        }
                         appenderNode.XPathSelectElement("Threshold").Attribute("value").SetValue(args[3]);
                     }
                     // The logger level has no LEAVE option, so six arguments always need an
@@ -128,6 +142,10 @@ namespace SetLogger
                         return;
                     }
 
+                    if (loggerNode.XPathSelectElement("level") == null)
+                    {
+                        loggerNode.Add(new XElement("level", new XAttribute("value", args[5])));
+                    }
                     loggerNode.XPathSelectElement("level").Attribute("value").SetValue(args[5]);
 
                     

@@ -16,10 +16,10 @@ namespace SetLogger.Tests
             "<logger name=\"App\"><level value=\"INFO\" /></logger>" +
             "</log4net></configuration>";
 
-        static string WriteConfig()
+        static string WriteConfig(string config = Config)
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, Config);
+            File.WriteAllText(path, config);
             return path;
         }
 
@@ -74,6 +74,10 @@ namespace SetLogger.Tests
             Run(path, "DEBUG");
 
             Assert.Equal("DEBUG", Level(path, "//log4net/root/level"));
+
+            Run(path, "LEAVE");
+
+            Assert.Equal("DEBUG", Level(path, "//log4net/root/level"));
         }
 
         [Fact]
@@ -84,6 +88,22 @@ namespace SetLogger.Tests
             Run(path, "LEAVE", "File", "WARN");
 
             Assert.Equal("INFO", Level(path, "//log4net/root/level"));
+            Assert.Equal("WARN", Level(path, "//appender/Threshold"));
+
+            Run(path, "LEAVE", "File", "LEAVE");
+
+            Assert.Equal("WARN", Level(path, "//appender/Threshold"));
+        }
+
+        [Theory]
+        [InlineData("ERROR File WARN")]
+        [InlineData("ERROR File WARN App DEBUG")]
+        public void AppenderWithoutThresholdGetsOne(string rest)
+        {
+            string path = WriteConfig(Config.Replace("<Threshold value=\"INFO\" />", ""));
+
+            Run(rest.Split(' ').Prepend(path).ToArray());
+
             Assert.Equal("WARN", Level(path, "//appender/Threshold"));
         }
 
