@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using System.IO;
 using System.Xml;
 using System.Xml.Linq;
@@ -21,7 +20,7 @@ namespace SetLogger
 
         public void modify(string[] args)
         {
-            StringBuilder s = new StringBuilder(args.Length > 0 ? args[0] : string.Empty);
+            string file = args.Length > 0 ? args[0] : string.Empty;
 
             {
                 // Valid forms are 2, 4 or 6 arguments; 3, 5 and more than 6 exit silently without
@@ -46,7 +45,7 @@ namespace SetLogger
                     return;
                 }
                 //Does file exist?
-                if (!File.Exists(s.ToString()))
+                if (!File.Exists(file))
                 {
                     Console.WriteLine("File does not exist");
                     return;
@@ -55,7 +54,7 @@ namespace SetLogger
                 // larger configuration root.
                 if (args.Length == 2)
                 {
-                    XmlReader xmlReader = System.Xml.XmlReader.Create(s.ToString());
+                    XmlReader xmlReader = System.Xml.XmlReader.Create(file);
                     XElement xe = XElement.Load(xmlReader);
 
                     if (args[1] != "LEAVE")
@@ -66,13 +65,13 @@ namespace SetLogger
                     // The reader still holds the file open, so it must be closed before Save
                     // writes back to the same path.
                     xmlReader.Close();
-                    xe.Save(s.ToString());
+                    xe.Save(file);
 
                 }
                 if (args.Length == 4)
                 {
 
-                    XmlReader xmlReader = System.Xml.XmlReader.Create(s.ToString());
+                    XmlReader xmlReader = System.Xml.XmlReader.Create(file);
                     XElement xe = XElement.Load(xmlReader);
 
 
@@ -102,11 +101,11 @@ namespace SetLogger
 
                     
                     xmlReader.Close();
-                    xe.Save(s.ToString());
+                    xe.Save(file);
                 }
                 if (args.Length == 6)
                 {
-                    XmlReader xmlReader = System.Xml.XmlReader.Create(s.ToString());
+                    XmlReader xmlReader = System.Xml.XmlReader.Create(file);
                     XElement xe = XElement.Load(xmlReader);
 
                     // LEAVE keeps the existing value; any other text is written as given, with no
@@ -150,7 +149,7 @@ namespace SetLogger
 
                     
                     xmlReader.Close();
-                    xe.Save(s.ToString());
+                    xe.Save(file);
                 }
                            
             }
