@@ -7,8 +7,8 @@ namespace SetLogger
         static void Main(string[] args)
         {
             // The worker keeps the arguments, but modify reads only the array passed to it here.
-            Worker w = new Worker(args);
-            w.modify(args);
+            Worker worker = new Worker(args);
+            worker.modify(args);
         }
     }
 }

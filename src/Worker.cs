@@ -10,11 +10,11 @@ namespace SetLogger
     class Worker
     {
 
-        public string[] a;
+        public string[] arguments;
 
         public Worker(string[] args)
         {
-            a = args;
+            arguments = args;
             
         }
 
