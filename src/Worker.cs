@@ -54,7 +54,7 @@ namespace SetLogger
                 // larger configuration root.
                 if (args.Length == 2)
                 {
-                    XmlReader xmlReader = System.Xml.XmlReader.Create(file);
+                    XmlReader xmlReader = XmlReader.Create(file);
                     XElement xe = XElement.Load(xmlReader);
 
                     if (args[1] != "LEAVE")
@@ -71,7 +71,7 @@ namespace SetLogger
                 if (args.Length == 4)
                 {
 
-                    XmlReader xmlReader = System.Xml.XmlReader.Create(file);
+                    XmlReader xmlReader = XmlReader.Create(file);
                     XElement xe = XElement.Load(xmlReader);
 
 
@@ -105,7 +105,7 @@ namespace SetLogger
                 }
                 if (args.Length == 6)
                 {
-                    XmlReader xmlReader = System.Xml.XmlReader.Create(file);
+                    XmlReader xmlReader = XmlReader.Create(file);
                     XElement xe = XElement.Load(xmlReader);
 
                     // LEAVE keeps the existing value; any other text is written as given, with no
